@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class skill_boom : skill_obj {
+	public GameObject Instantiate_obj;
+
+	public override string skill_description(){
+		return "火焰阵卷轴";
+	}
+
+	public override bool skill_times_add(){
+		// Uses slot 1 instead of this object's id, unlike the other scrolls.
+		if (UiManager.UiManager_instance.box_spacing(SKILL_manager.skill_instance.skill_list[1])) {
+			times ++;
+			return true;
+		}
+		return false;
+	}
+
+	public override void skill_release(Vector2 position,int face,Vector3 player_position){
+		// Summons the fire trap at the clicked cell, parented under the skill manager.
+		times --;
+		playerMove.instan.audio.clip = clip;
+		playerMove.instan.audio.Play ();
+		GameObject obj = Instantiate (Instantiate_obj, position, Quaternion.Euler(new Vector3(0,0,0)));
+		obj.transform.parent  = SKILL_manager.skill_instance.manager_skill_obj;
+	}
+}
