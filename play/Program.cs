@@ -36,9 +36,8 @@ public static class Program {
 		else if (words[0] == "press" && !buttons.ContainsKey(words[1]))
 			return "no button " + words[1];
 		else if (words[0] == "press") {
-			// The home picture covers every button but its own.
 			(GameObject obj, MonoBehaviour target) = buttons[words[1]];
-			if (!obj.activeInHierarchy || ui.begin_img1.activeSelf && obj.transform.parent != ui.begin_img1.transform)
+			if (!obj.activeInHierarchy || covered(obj))
 				return words[1] + " is not shown";
 			target.GetType().GetMethod(words[1]).Invoke(target, null);
 		}
@@ -50,6 +49,13 @@ public static class Program {
 			}
 		}
 		return GUILayout.screen.Length > 0 ? GUILayout.screen.ToString() : screen();
+	}
+
+	// The home picture covers every button but its own.
+	static bool covered(GameObject obj) {
+		for (Transform t = obj.transform; t != null; t = t.parent)
+			if (t == ui.begin_img1.transform) return false;
+		return ui.begin_img1.activeSelf;
 	}
 
 	public static void build(string scene) {
@@ -168,8 +174,8 @@ public static class Program {
 		ui.overgame_text = obj("overgame_text");
 		ui.next_img = obj("next_img");
 		ui.suc_img = obj("suc_img");
-		ui.UI_note = obj("UI_note");
-		button("show_note", ui);
+		ui.UI_note = obj("UI_note", "Untagged", ui.begin_img1);
+		button("show_note", ui, ui.begin_img1);
 		button("dis_show_note", ui, ui.UI_note);
 		foreach (string name in new[] { "FireSkill", "PushSkill", "DoorSkill", "BOX_open", "get_thing" })
 			button(name, fun);

@@ -83,6 +83,7 @@ public class playerMove : P_moveObj {
 		click_point_init ();
 		stealth_turn = 0;
 		dis_stealth_fun ();
+		state_return ();
 	}
 
 	public void click_point_init(){
