@@ -197,11 +197,11 @@ public static class Program {
 		StringBuilder text = new StringBuilder();
 		map m = map.map_instance;
 		if (!ui.begin_img1.activeSelf) {
-			const string order = ".#>bf?cu^OxEWD-@*";
+			const string order = ".#>bf?cu^OxEWD@*";
 			Dictionary<string, char> tiles = new Dictionary<string, char> {
 				["floor"] = '.', ["wall"] = '#', ["exit"] = '>', ["resource_bullet"] = 'b', ["resource_boom"] = 'f',
 				["resource_box"] = '?', ["resource_dis_poisoning"] = 'c', ["resource_unrivalled"] = 'u', ["fire"] = '^',
-				["can_push_thing"] = 'O', ["die_enemy"] = 'x', ["Enemy"] = 'E', ["bullet"] = '-', ["Player"] = '@', ["eye"] = '*' };
+				["can_push_thing"] = 'O', ["die_enemy"] = 'x', ["Enemy"] = 'E', ["Player"] = '@', ["eye"] = '*' };
 			char[][] rows = Enumerable.Range(0, 2 * m.map_H).Select(r => new string(' ', 2 * m.map_W).ToCharArray()).ToArray();
 			foreach (GameObject g in Frame.scene) {
 				int id = m.get_id_by_position(g.transform.position);

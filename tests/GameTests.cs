@@ -185,10 +185,10 @@ public class GameTests {
 	[Fact]
 	public void fire_marks_only_lines_to_a_living_enemy_kills_it_and_needs_power() {
 		start();
-		Enemy e = enemy(cell(0, 0));
+		Enemy e = enemy(cell(1, 1, 1));
 		run("press FireSkill");
 		Assert.Single(p.eyeView);
-		run("click 0");
+		run("click 1");
 		Assert.True(e.is_die);
 		Assert.Equal("die_enemy", e.tag);
 		Assert.True(e.is_can_be_push);
@@ -250,7 +250,9 @@ public class GameTests {
 		run("press OF_skill_apace2");
 		Assert.Contains("half transparent", run("click 0"));
 		wait();
-		wait();
+		int at = e.map_id;
+		run("click 2");
+		Assert.Equal(at, e.map_id);
 		Assert.False(e.danger);
 		Assert.Equal(0, p.poisoning_turn);
 		wait();

@@ -113,9 +113,9 @@ namespace UnityEngine {
 	// The engine's player loop: one scene, and a step that runs one frame of it.
 	public static class Frame {
 		public static List<GameObject> scene = new List<GameObject>();
-		public static int count;
-		public static float time;
-		public const float delta = 0.02f;
+		internal static int count;
+		internal static float time;
+		const float delta = 0.02f;
 		internal static List<Routine> routines = new List<Routine>();
 		internal static List<(GameObject obj, float at)> later = new List<(GameObject, float)>();
 		static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
