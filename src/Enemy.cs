@@ -52,10 +52,12 @@ public class Enemy : movObj {
 		} else {
 			//走向离角色最近的空格
 			int best = -1;
+			float nearest = player_distance (map_id);
 			for (int face = 0; face <= 5; face++) {
 				int id = map.map_instance.get_map_id_by_face (map_id, face);
-				if (map.map_instance.is_move (id, true) && player_distance (id) < player_distance (best == -1 ? map_id : best)) {
+				if (map.map_instance.is_move (id, true) && player_distance (id) < nearest) {
 					best = id;
+					nearest = player_distance (id);
 					Face = face;
 				}
 			}

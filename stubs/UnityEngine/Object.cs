@@ -152,14 +152,15 @@ namespace UnityEngine {
 
 		public static void step() {
 			count++;
-			foreach (MonoBehaviour b in behaviours()) if (b != null && !b.started) { b.started = true; send(b, "Start"); }
-			foreach (MonoBehaviour b in behaviours()) if (b != null) send(b, "Update");
+			List<MonoBehaviour> live = behaviours();
+			foreach (MonoBehaviour b in live) if (b != null && !b.started) { b.started = true; send(b, "Start"); }
+			foreach (MonoBehaviour b in live) if (b != null) send(b, "Update");
 			foreach (Routine r in routines.ToList()) if (!r.step()) routines.Remove(r);
 			time += delta;
 			foreach (var d in later.ToList()) if (d.at <= time) { later.Remove(d); Object.Destroy(d.obj); }
 			triggers();
 			GUILayout.begin();
-			foreach (MonoBehaviour b in behaviours()) if (b != null) send(b, "OnGUI");
+			foreach (MonoBehaviour b in live) if (b != null) send(b, "OnGUI");
 			Input.down = false;
 			GUILayout.pressed = null;
 		}
