@@ -63,9 +63,6 @@ public class SKILL_manager : MonoBehaviour
 
     public bool select_skill(int skill_id, int space_num)
     {
-        // Stored before any early return, so a failed selection still overwrites the pending bag
-        // slot.
-        box_space_num = space_num;
         if (GameManage.instance.Stop){
             return false;
         }
@@ -86,6 +83,7 @@ public class SKILL_manager : MonoBehaviour
         if(!playerMove.instan.attack_range(skill_list[skill_id].face_select)){ //显示身体前指示光标而且判断是不是合法
             return false;
         }
+        box_space_num = space_num;
         select_id = skill_id;
         return true;
     }

@@ -178,7 +178,7 @@ public class UiManager : MonoBehaviour
     }
     //i代表第几个格子
     public void OF_skill_space_clear(int i){
-        OF_skill_space[i].sprite = box_space_sprite_deult;
+        OF_skill_space[i].sprite = OF_skill_space_sprite_deult;
         space_OF_skill_num[i] = -1;
     }
     public bool reward_spacing(int skill_id, int space_id){

@@ -8,8 +8,7 @@ public class skill_boom : skill_obj {
 	}
 
 	public override bool skill_times_add(){
-		// Uses slot 1 instead of this object's id, unlike the other scrolls.
-		if (UiManager.UiManager_instance.box_spacing(SKILL_manager.skill_instance.skill_list[1])) {
+		if (UiManager.UiManager_instance.box_spacing(SKILL_manager.skill_instance.skill_list[id])) {
 			times ++;
 			return true;
 		}
