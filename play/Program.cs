@@ -28,7 +28,7 @@ public static class Program {
 	public static string run(string line) {
 		string[] words = line.Split(' ', 3);
 		if (words[0] == "click")
-			Input.click(Camera.main.WorldToScreenPoint(playerMove.instan.transform.position + P_moveObj.facepoint(int.Parse(words[1]))));
+			Input.click(Camera.main.WorldToScreenPoint(playerMove.instance.transform.position + P_moveObj.facepoint(int.Parse(words[1]))));
 		else if (words[0] == "type")
 			GUILayout.typed[int.Parse(words[1])] = words.Length > 2 ? words[2] : "";
 		else if (words[0] == "press" && buttons.Count == 0)
@@ -216,7 +216,7 @@ public static class Program {
 			text.AppendLine("power " + bullet_num.sprite.name + "  bag " + cells(ui.skill_space) + " " + ui.bag_ui.sprite.name + "  quick " + cells(ui.OF_skill_space)
 				+ "  aim " + SKILL_manager.skill_instance.select_id);
 			text.AppendLine("state " + cells(ui.UI_state) + cells(ui.UI_state_turn) + "  thing " + ui.thing_box_UI.sprite.name
-				+ (playerMove.instan.player_sprite.color.a < 1 ? "  half transparent" : ""));
+				+ (playerMove.instance.player_sprite.color.a < 1 ? "  half transparent" : ""));
 			if (ui.next_img.activeSelf)
 				text.AppendLine("reward " + cells(ui.reward_space) + " " + ui.reward_description[0].text + " / " + ui.reward_description[1].text);
 		}

@@ -27,7 +27,7 @@ public class Enemy : movObj {
 
 	//到角色的距离, 一格为1
 	float player_distance(int id){
-		return Vector3.Distance (map.map_instance.get_position_by_id (id), map.map_instance.get_position_by_id (playerMove.instan.map_id));
+		return Vector3.Distance (map.map_instance.get_position_by_id (id), map.map_instance.get_position_by_id (playerMove.instance.map_id));
 	}
 
 	public void enemy_turn(){
@@ -38,7 +38,7 @@ public class Enemy : movObj {
 			is_stun = false;
 			return;
 		}
-		playerMove player = playerMove.instan;
+		playerMove player = playerMove.instance;
 		//看不见隐身的角色
 		if (map.map_instance.stealth_cell [player.map_id]) {
 			danger = false;

@@ -45,7 +45,7 @@ public class GameManage : MonoBehaviour {
 			return;
 		}
 		if (playerturn) {
-			playerMove.instan.player_turn_active ();
+			playerMove.instance.player_turn_active ();
 		} else {
 			StartCoroutine (enemy_turn ());
 		}
@@ -64,7 +64,7 @@ public class GameManage : MonoBehaviour {
 				yield return null;
 			}
 		}
-		playerMove player = playerMove.instan;
+		playerMove player = playerMove.instance;
 		player.turn_timer ();
 		player.state_change ();
 		player.check_thing ();
@@ -87,7 +87,7 @@ public class GameManage : MonoBehaviour {
 	//继续按钮: 存档的关卡, 角色和背包
 	public void UI_continue(){
 		game_start (PlayerPrefs.GetInt ("lever_save"));
-		playerMove.instan.player_data_load ();
+		playerMove.instance.player_data_load ();
 		UiManager.UiManager_instance.UI_data_load ();
 	}
 
@@ -98,7 +98,7 @@ public class GameManage : MonoBehaviour {
 			UiManager.UiManager_instance.OF_skill_spacing (free_skill [i], i);
 		}
 		level_start ();
-		playerMove.instan.player_init (map.map_instance.start_id);
+		playerMove.instance.player_init (map.map_instance.start_id);
 	}
 
 	//重新开始按钮: 回到主页
@@ -118,9 +118,9 @@ public class GameManage : MonoBehaviour {
 		level++;
 		PlayerPrefs.SetInt ("lever_save", level);
 		UiManager.UiManager_instance.UI_data_save ();
-		playerMove.instan.player_data_save ();
+		playerMove.instance.player_data_save ();
 		level_start ();
-		playerMove.instan.player_init_by_next (map.map_instance.start_id);
+		playerMove.instance.player_init_by_next (map.map_instance.start_id);
 	}
 
 	void level_start(){

@@ -144,25 +144,25 @@ public class SKILL_fun : MonoBehaviour
             {
                 case "resource_bullet":
                     if (SKILL_manager.skill_instance.skill_list[0].skill_times_add()){
-                        playerMove.instan.get_thing();
+                        playerMove.instance.get_thing();
                         enable = true;
                     }
                     break;
                 case "resource_boom":
                     if (SKILL_manager.skill_instance.skill_list[1].skill_times_add()){
-                        playerMove.instan.drink();
+                        playerMove.instance.drink();
                         enable = true;
                     }
                     break;
                 case "resource_box":
-                    playerMove.instan.open_box();
+                    playerMove.instance.open_box();
                     // Range is 0 to 2, so rand >= 2 poisons for 3 turns one time in three;
                     // otherwise one resource is generated.
                     int rand = Random.Range(0, 3);
                     if(rand >= 2){
-                        playerMove.instan.poisoning(3);
+                        playerMove.instance.poisoning(3);
                     }else{
-                        map.map_instance.resource_generate1(1,playerMove.instan.map_id);
+                        map.map_instance.resource_generate1(1,playerMove.instance.map_id);
                     }
                     // Boxes are always consumed; the other items stay on the ground when
                     // skill_times_add returns false.
@@ -170,13 +170,13 @@ public class SKILL_fun : MonoBehaviour
                     break;
                 case "resource_dis_poisoning":
                     if (SKILL_manager.skill_instance.skill_list[5].skill_times_add()){
-                        playerMove.instan.get_thing();
+                        playerMove.instance.get_thing();
                         enable = true;
                     }
                     break;
                 case "resource_unrivalled":
                     if (SKILL_manager.skill_instance.skill_list[6].skill_times_add()){
-                        playerMove.instan.get_thing();
+                        playerMove.instance.get_thing();
                         enable = true;
                     }
                     break;
@@ -184,7 +184,7 @@ public class SKILL_fun : MonoBehaviour
         }
         if (enable){
             Destroy(UiManager.UiManager_instance.thing_obj);
-            playerMove.instan.check_thing();
+            playerMove.instance.check_thing();
         }
     }
 }

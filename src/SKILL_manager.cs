@@ -55,7 +55,7 @@ public class SKILL_manager : MonoBehaviour
         if (select_id != -1)
         {
             Deselect();
-            playerMove.instan.Destroy_eyeView();
+            playerMove.instance.Destroy_eyeView();
             return true;
         }
         return false;
@@ -69,7 +69,7 @@ public class SKILL_manager : MonoBehaviour
         // Selecting while another skill is aimed acts as a cancel and does not switch skills.
         if ( select_id!=-1){
             Deselect();
-            playerMove.instan.Destroy_eyeView();
+            playerMove.instance.Destroy_eyeView();
             return false;
         }
         //判断数组越界
@@ -80,7 +80,7 @@ public class SKILL_manager : MonoBehaviour
         skill_list[skill_id].attack_range();   //显示攻击范围
         // select_id is only set once the facing check passes, so a failed aim leaves nothing
         // selected.
-        if(!playerMove.instan.attack_range(skill_list[skill_id].face_select)){ //显示身体前指示光标而且判断是不是合法
+        if(!playerMove.instance.attack_range(skill_list[skill_id].face_select)){ //显示身体前指示光标而且判断是不是合法
             return false;
         }
         box_space_num = space_num;

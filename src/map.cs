@@ -112,7 +112,7 @@ public class map : MonoBehaviour {
 		exit_id = take ();
 		put (exit, exit_id);
 		start_id = take ();
-		stand_obj [start_id] = playerMove.instan.gameObject;
+		stand_obj [start_id] = playerMove.instance.gameObject;
 		for (int i = 0; i < 2; i++) {
 			stand (push_thing);
 		}

@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class playerMove : P_moveObj {
 	public LayerMask Exit;
-	public static playerMove instan = null;
+	public static playerMove instance = null;
 	Vector3 point;
 
 	//Layer
@@ -93,10 +93,10 @@ public class playerMove : P_moveObj {
 	void Awake(){
         base.Awake();
 		//控制输入单例
-		if (instan == null) {
-			instan = this;
-		} else if (instan != this) {
-			// A second player object destroys itself so instan keeps pointing at the first.
+		if (instance == null) {
+			instance = this;
+		} else if (instance != this) {
+			// A second player object destroys itself so instance keeps pointing at the first.
 			Destroy (gameObject);
 		}
 	}

@@ -18,8 +18,8 @@ public class skill_boom : skill_obj {
 	public override void skill_release(Vector2 position,int face,Vector3 player_position){
 		// Summons the fire trap at the clicked cell, parented under the skill manager.
 		times --;
-		playerMove.instan.audio.clip = clip;
-		playerMove.instan.audio.Play ();
+		playerMove.instance.audio.clip = clip;
+		playerMove.instance.audio.Play ();
 		GameObject obj = Instantiate (Instantiate_obj, position, Quaternion.Euler(new Vector3(0,0,0)));
 		obj.transform.parent  = SKILL_manager.skill_instance.manager_skill_obj;
 	}

@@ -19,8 +19,8 @@ public class skill_dispoisoning : skill_obj {
 
 	public override void skill_release(Vector2 position,int face,Vector3 player_position){
 		times --;
-		playerMove.instan.audio.clip = clip;
-		playerMove.instan.audio.Play ();
-		playerMove.instan.dis_poisoning ();
+		playerMove.instance.audio.clip = clip;
+		playerMove.instance.audio.Play ();
+		playerMove.instance.dis_poisoning ();
 	}
 }

@@ -10,11 +10,11 @@ public class skill_gun : skill_obj {
 	//拾取子弹
 	public bool get_bullet(){
 		// Returns false at full power so the pickup can stay on the ground.
-		times = playerMove.instan.power;
+		times = playerMove.instance.power;
 		if (times < 7) {
 			times ++;
 			UiManager.UiManager_instance.set_Bullet_num_image (times);
-			playerMove.instan.power = times;
+			playerMove.instance.power = times;
 			return true;
 		}
 		return false;
@@ -25,7 +25,7 @@ public class skill_gun : skill_obj {
 	}
 
 	public override void skill_release(Vector2 position,int face,Vector3 player_position){
-		times = playerMove.instan.power;
+		times = playerMove.instance.power;
 		if (times <= 0) {
 			Debug.Log ("gun without bullet");
 			return;
@@ -33,13 +33,13 @@ public class skill_gun : skill_obj {
 		Debug.Log ("gun");
 		times --;
 		UiManager.UiManager_instance.set_Bullet_num_image (times);
-		playerMove.instan.power = times;
-		playerMove.instan.audio.clip = clip;
-		playerMove.instan.audio.Play ();
+		playerMove.instance.power = times;
+		playerMove.instance.audio.clip = clip;
+		playerMove.instance.audio.Play ();
 		// Rotation points the bullet along the face: 0 gives 90 degrees and each face turns 60
 		// degrees clockwise.
 		GameObject obj = Instantiate (Instantiate_obj, player_position, Quaternion.Euler(new Vector3(0,0,-60 * face + 90)));
 		obj.GetComponent<Bullet> ().Move(position);
-		playerMove.instan.end_of_round ();
+		playerMove.instance.end_of_round ();
 	}
 }

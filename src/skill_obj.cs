@@ -39,8 +39,8 @@ public class skill_obj : MonoBehaviour {
 	}
 
 	protected void audio_play(){
-		playerMove.instan.audio.clip = clip;
-		playerMove.instan.audio.Play ();
+		playerMove.instance.audio.clip = clip;
+		playerMove.instance.audio.Play ();
 	}
 
 	public void face_select_init(){
@@ -62,8 +62,8 @@ public class skill_obj : MonoBehaviour {
 	public virtual void attack_range(){
 		face_select_init ();
 		for (int i = 0; i <= 5; i++) {
-			RaycastHit2D hit = playerMove.instan.get_gameobject_by_line(attack_len,blockinglayer_attack,i);
-			Vector2 end = playerMove.instan.get_pos_by_fcee_and_len(i,attack_len);
+			RaycastHit2D hit = playerMove.instance.get_gameobject_by_line(attack_len,blockinglayer_attack,i);
+			Vector2 end = playerMove.instance.get_pos_by_fcee_and_len(i,attack_len);
 			Vector3 pos = new Vector3 (-1, -1, -1);
 
 			if (tag == "none") {

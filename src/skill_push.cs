@@ -8,9 +8,9 @@ public class skill_push : skill_obj {
 
 	public override void skill_release(Vector2 position,int face,Vector3 player_position){
 		//推动可移动物
-		if (playerMove.instan.push_obj (select_GameObject[face],face)) {
+		if (playerMove.instance.push_obj (select_GameObject[face],face)) {
 				audio_play ();
-				playerMove.instan.end_of_round ();
+				playerMove.instance.end_of_round ();
 		}
 	}
 
@@ -18,8 +18,8 @@ public class skill_push : skill_obj {
 		// Slots are written here without a reset; select_GameObject keeps entries from earlier
 		// calls.
 		for (int i = 0; i <= 5; i++) {
-			RaycastHit2D hit = playerMove.instan.get_gameobject_by_line (attack_len, blockinglayer_attack, i);
-			Vector2 end = playerMove.instan.get_pos_by_fcee_and_len (i, attack_len);
+			RaycastHit2D hit = playerMove.instance.get_gameobject_by_line (attack_len, blockinglayer_attack, i);
+			Vector2 end = playerMove.instance.get_pos_by_fcee_and_len (i, attack_len);
 			Vector3 pos = new Vector3 (-1, -1, -1);
 			if (hit.transform != null) {
 				movObj temobj = hit.transform.GetComponent<movObj> ();

@@ -19,9 +19,9 @@ public class skill_stealth : skill_obj {
 
 	public override void skill_release(Vector2 position,int face,Vector3 player_position){
 		times --;
-		playerMove.instan.audio.clip = clip;
-		playerMove.instan.audio.Play ();
-		playerMove.instan.stealth (3);
+		playerMove.instance.audio.clip = clip;
+		playerMove.instance.audio.Play ();
+		playerMove.instance.stealth (3);
 	}
 
 }

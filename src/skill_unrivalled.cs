@@ -18,9 +18,9 @@ public class skill_unrivalled : skill_obj {
 
 	public override void skill_release(Vector2 position,int face,Vector3 player_position){
 		times --;
-		playerMove.instan.audio.clip = clip;
-		playerMove.instan.audio.Play ();
-		playerMove.instan.unrivalled (3);
+		playerMove.instance.audio.clip = clip;
+		playerMove.instance.audio.Play ();
+		playerMove.instance.unrivalled (3);
 	}
 
 }

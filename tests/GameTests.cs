@@ -8,7 +8,7 @@ using Xunit;
 
 public class GameTests {
 	static map m { get { return map.map_instance; } }
-	static playerMove p { get { return playerMove.instan; } }
+	static playerMove p { get { return playerMove.instance; } }
 	static UiManager ui { get { return UiManager.UiManager_instance; } }
 	static string run(string line) { return Program.run(line); }
 
