@@ -41,7 +41,7 @@ public class P_moveObj : SKILL {
 	}
 
 	//冲向目标格再回来
-	public void attemp_move(Vector3 end){
+	public void attempt_move(Vector3 end){
 		is_action = true;
 		Vector3 start = transform.position;
 		StartCoroutine (moving (start + (end - start) * 0.6f, start));

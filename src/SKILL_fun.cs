@@ -162,7 +162,7 @@ public class SKILL_fun : MonoBehaviour
                     if(rand >= 2){
                         playerMove.instance.poisoning(3);
                     }else{
-                        map.map_instance.resource_generate1(1,playerMove.instance.map_id);
+                        map.map_instance.resource_generate(1,playerMove.instance.map_id);
                     }
                     // Boxes are always consumed; the other items stay on the ground when
                     // skill_times_add returns false.

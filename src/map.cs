@@ -70,16 +70,16 @@ public class map : MonoBehaviour {
 		stealth_cell [from] = false;
 	}
 
-	public void set_stealt1h(int id){
+	public void set_stealth(int id){
 		stealth_cell [id] = true;
 	}
 
-	public void dis_stealt1h(int id){
+	public void dis_stealth(int id){
 		stealth_cell [id] = false;
 	}
 
 	//在格子id上随机生成count个资源
-	public void resource_generate1(int count, int id){
+	public void resource_generate(int count, int id){
 		for (int i = 0; i < count; i++) {
 			put (resource [Random.Range (0, resource.Length)], id);
 		}
@@ -120,7 +120,7 @@ public class map : MonoBehaviour {
 			stand (enemy);
 		}
 		for (int i = 0; i < 3; i++) {
-			resource_generate1 (1, take ());
+			resource_generate (1, take ());
 		}
 	}
 

@@ -194,9 +194,9 @@ public class playerMove : P_moveObj {
 				}
 				audio.clip = audio_attack;
 				audio.Play ();
-				// Bumping an enemy, dead enemy or pushable thing is handled by attemp_move and
+				// Bumping an enemy, dead enemy or pushable thing is handled by attempt_move and
 				// costs the turn.
-				attemp_move (end);
+				attempt_move (end);
 				end_of_round ();
 				return;
 			}
@@ -218,7 +218,7 @@ public class playerMove : P_moveObj {
 		}
 	}
 
-	public Vector2 get_pos_by_fcee_and_len(int face,int len){
+	public Vector2 get_pos_by_face_and_len(int face,int len){
 		Vector3 dir = facepoint(face);
 		Vector2 start = transform.position;
 		Vector2 end = start + new Vector2 (dir.x, dir.y) * len;
@@ -352,13 +352,13 @@ public class playerMove : P_moveObj {
 		// Stealth turns off the collider and marks the cell hidden on the map.
 		if (stealth_turn > 0) {
 			polycoll.enabled = false;
-			map.map_instance.set_stealt1h (map_id);
+			map.map_instance.set_stealth (map_id);
 		}
 	}
 
 	public void state_return(){
 		polycoll.enabled = true;
-		map.map_instance.dis_stealt1h (map_id);
+		map.map_instance.dis_stealth (map_id);
 	}
 
 	public void turn_timer(){

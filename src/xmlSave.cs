@@ -68,18 +68,18 @@ public class xmlSave : MonoBehaviour {
 		return string.Empty;
 	}
 
-	private string syory1 = "none";
+	private string story = "none";
 	private string str_id = "1";
 	void OnGUI ()
 	{
 		GUILayout.Label("剧情:",GUILayout.Height(25));
 		str_id = GUILayout.TextField(str_id,GUILayout.Height(25));
-		GUILayout.Label(syory1,GUILayout.Height(250));
+		GUILayout.Label(story,GUILayout.Height(250));
 
 		if (GUILayout.Button ("显示数据",GUILayout.Height(25)))
 		{
-			syory1 = ReadXml("gamestory.xml", str_id);
-			Debug.Log (syory1);
+			story = ReadXml("gamestory.xml", str_id);
+			Debug.Log (story);
 		}
 	}
 }
