@@ -20,7 +20,7 @@ public class skill_boom : skill_obj {
 		times --;
 		playerMove.instance.audio.clip = clip;
 		playerMove.instance.audio.Play ();
-		GameObject obj = Instantiate (Instantiate_obj, position, Quaternion.Euler(new Vector3(0,0,0)));
+		GameObject obj = Instantiate (Instantiate_obj, position, Quaternion.identity);
 		obj.transform.parent  = SKILL_manager.skill_instance.manager_skill_obj;
 	}
 }

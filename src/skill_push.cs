@@ -19,7 +19,6 @@ public class skill_push : skill_obj {
 		// calls.
 		for (int i = 0; i <= 5; i++) {
 			RaycastHit2D hit = playerMove.instance.get_gameobject_by_line (attack_len, blockinglayer_attack, i);
-			Vector2 end = playerMove.instance.get_pos_by_face_and_len (i, attack_len);
 			Vector3 pos = new Vector3 (-1, -1, -1);
 			if (hit.transform != null) {
 				movObj temobj = hit.transform.GetComponent<movObj> ();
